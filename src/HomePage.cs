@@ -26,9 +26,7 @@ namespace PingNet
                 hosthttp = "http://" + inputHost.Text;
             }
 
-            var myuri = Uri.IsWellFormedUriString(hosthttp, UriKind.Absolute);
-
-            if (myuri)
+            if (Uri.IsWellFormedUriString(hosthttp, UriKind.Absolute))
             {
                 // Not awaited: the handler returns at once, and PingTest reports its own errors
                 // through its catch block.
